@@ -319,9 +319,7 @@ public class Masa : MonoBehaviour
     /// </summary>
     public void PcSteal()
     {
-        pcIndex = 0;
         isBought = false;
-        // pcIndex was just set to 0, so only masaCount is ever decremented here.
         switch (pcIndex)
         {
             case 0:
@@ -334,6 +332,7 @@ public class Masa : MonoBehaviour
                 GameManager.Instance.iyiPcCount--;
                 break;
         }
+        pcIndex = 0;
         for (int i = 0; i < pcs.Length; i++)
         {
             pcs[i].SetActive(false);
