@@ -168,7 +168,8 @@ namespace UnityEngine
 
     public static class Application
     {
-        static string path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "internet-cafe");
+        static string path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData,
+            Environment.SpecialFolderOption.DoNotVerify), "internet-cafe");
 
         /// <summary>
         /// One folder that survives between runs, made if missing; the host can point it elsewhere.
