@@ -345,13 +345,14 @@ public class Customer : MonoBehaviour
 
     private void OnTriggerExit2D(Collider2D collision)
     {
+        // Also counted when not dragging: a guest sent back to the spawn point leaves the desk then.
+        if (collision.CompareTag("Masa") && collisionCount > 0)
+            collisionCount--;
+
         if(dragging)
         {
             if (collision.CompareTag("Masa"))
             {
-                if(collisionCount > 0)
-                    collisionCount--;
-
                 collision.gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
                 mas = false;
 
