@@ -1,0 +1,131 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// The engine's state is static and shared: one test at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Plays the scene that example/Scene.cs builds, in a persistent-data folder of the test's own, as a
+/// player would: pointer, button calls, waits. Standard output (the game's log) goes to log.
+/// </summary>
+public abstract class Play : IDisposable
+{
+    protected static readonly Vector2 kapi = new Vector2(9, -2.5f);
+    readonly string folder = Directory.CreateTempSubdirectory("cafe").FullName;
+    readonly TextWriter console = Console.Out;
+    protected readonly StringWriter log = new StringWriter();
+
+    protected Play()
+    {
+        Application.persistentDataPath = folder;
+        Console.SetOut(log);
+    }
+
+    public void Dispose()
+    {
+        Console.SetOut(console);
+        Directory.Delete(folder, true);
+    }
+
+    protected static GameManager Gm => GameManager.Instance;
+    protected static Popup Popup => Spawner.Instance.popup.GetComponent<Popup>();
+    protected static Masa Masa(int i) => SaveManager.Instance.masas[i];
+    protected static MasaBalon Balon(int i) => MasaBalonManager.Instance.balonlar[i];
+
+    /// <summary>
+    /// A launch of the game: the scene loaded, Random seeded, the first frame run.
+    /// </summary>
+    protected static void Launch(int seed = 7)
+    {
+        Scene.Build();
+        UnityEngine.Random.InitState(seed);
+        Player.Frame();
+    }
+
+    /// <summary>
+    /// A first launch up to a running game: the intro, Start, the tutorial tapped through.
+    /// </summary>
+    protected static void StartPlaying(int seed = 7)
+    {
+        Launch(seed);
+        Player.Run(3.1f);
+        Gm.StartGame();
+        for (int i = 0; i < 10 && Gm.tutorialObject.activeSelf; i++)
+        {
+            Gm.tutorialObject.GetComponent<Tutorial>().OnClickTutorialScreen();
+            Player.Frame();
+        }
+    }
+
+    protected static void Tap(Vector2 at)
+    {
+        Player.PointerDown(at);
+        Player.Frame();
+        Player.PointerUp();
+        Player.Frame();
+    }
+
+    /// <summary>
+    /// Press, drag over two frames, release, and one frame for the drop to land.
+    /// </summary>
+    protected static void Drag(GameObject what, Vector2 to)
+    {
+        Player.PointerDown(what.transform.position);
+        Player.Frame();
+        Player.PointerMove(to);
+        Player.Frame();
+        Player.Frame();
+        Player.PointerUp();
+        Player.Frame();
+        Player.Frame();
+    }
+
+    /// <summary>
+    /// Taps the table, which opens its popup page, and presses that page's buy button.
+    /// </summary>
+    protected static void Buy(int masa, int page)
+    {
+        Tap(Masa(masa).transform.position);
+        Popup.OnClickBought(page);
+        Popup.gameObject.SetActive(false);
+        Player.Frame();
+    }
+
+    /// <summary>
+    /// The guest (or thief, or grandmother) waiting at the spawn point, once one comes.
+    /// </summary>
+    protected static GameObject Arrival()
+    {
+        var customers = ObjectPooler.Instance.pools[0].parentT;
+        var spawn = Spawner.Instance.spawnPoint.position;
+        for (int i = 0; i < 2000; i++)
+        {
+            var guest = Enumerable.Range(0, customers.childCount).Select(customers.GetChild).Select(t => t.gameObject)
+                .FirstOrDefault(go => go.activeSelf && go.transform.position.x == spawn.x && go.transform.position.y == spawn.y);
+            if (guest != null)
+            {
+                return guest;
+            }
+            Player.Frame();
+        }
+        return null;
+    }
+
+    /// <summary>
+    /// Sends each guest that comes out through the door until one with a T comes.
+    /// </summary>
+    protected static GameObject Next<T>()
+    {
+        var guest = Arrival();
+        for (int i = 0; i < 60 && guest.GetComponent<T>() == null; i++)
+        {
+            Drag(guest, kapi);
+            Player.Run(1);
+            guest = Arrival();
+        }
+        return guest;
+    }
+}
