@@ -22,7 +22,7 @@ while ((line = Console.ReadLine()) != null && line.Trim() != "quit")
     {
         Command(words);
     }
-    catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException)
+    catch (Exception e)
     {
         Console.WriteLine("? " + line.Trim() + ": " + e.Message);
     }

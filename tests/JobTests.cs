@@ -139,10 +139,7 @@ public class JobTests : Play
     [Fact]
     public void SeatAGuest()
     {
-        StartPlaying();
-        Buy(0, 0);
-        var guest = Arrival();
-        Drag(guest, Masa(0).transform.position);
+        var guest = Seated();
 
         Assert.True(Masa(0).isTaken);
         Assert.Equal(guest.GetComponent<Customer>(), Masa(0).curCus);
@@ -171,14 +168,8 @@ public class JobTests : Play
     [Fact]
     public void TroubleAtADeskIsSortedOutByClickingIt()
     {
-        StartPlaying();
-        Buy(0, 0);
-        Drag(Arrival(), Masa(0).transform.position);
-        for (int i = 0; i < 1000 && Masa(0).pcState < 2; i++)
-        {
-            Player.Frame();
-        }
-        var icon = Masa(0).transform.GetChild(Masa(0).pcState + 1).gameObject;
+        Seated();
+        var icon = Trouble();
         Assert.True(icon.activeSelf);
         float left = Balon(0).GetCurrentWaitTime();
         Player.Run(1);
@@ -195,10 +186,7 @@ public class JobTests : Play
     [Fact]
     public void CollectWhenTheTimeIsUp()
     {
-        StartPlaying();
-        Buy(0, 0);
-        var guest = Arrival();
-        Drag(guest, Masa(0).transform.position);
+        var guest = Seated();
         var kovdur = Masa(0).transform.GetChild(5).gameObject;
         for (int i = 0; i < 2000 && !kovdur.activeSelf; i++)
         {

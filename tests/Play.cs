@@ -95,6 +95,30 @@ public abstract class Play : IDisposable
     }
 
     /// <summary>
+    /// A first launch up to a running game, table Masa0 bought and the first guest seated there.
+    /// </summary>
+    protected static GameObject Seated()
+    {
+        StartPlaying();
+        Buy(0, 0);
+        var guest = Arrival();
+        Drag(guest, Masa(0).transform.position);
+        return guest;
+    }
+
+    /// <summary>
+    /// Runs until trouble shows at Masa0's desk, and gives its icon.
+    /// </summary>
+    protected static GameObject Trouble()
+    {
+        for (int i = 0; i < 1000 && Masa(0).pcState < 2; i++)
+        {
+            Player.Frame();
+        }
+        return Masa(0).transform.GetChild(Masa(0).pcState + 1).gameObject;
+    }
+
+    /// <summary>
     /// The guest (or thief, or grandmother) waiting at the spawn point, once one comes.
     /// </summary>
     protected static GameObject Arrival()

@@ -113,15 +113,8 @@ public class RuleTests : Play
     [Fact]
     public void TroubleLeftAloneSendsTheGuestStormingOut()
     {
-        StartPlaying();
-        Buy(0, 0);
-        var guest = Arrival();
-        Drag(guest, Masa(0).transform.position);
-        for (int i = 0; i < 1000 && Masa(0).pcState < 2; i++)
-        {
-            Player.Frame();
-        }
-        var icon = Masa(0).transform.GetChild(Masa(0).pcState + 1).gameObject;
+        var guest = Seated();
+        var icon = Trouble();
         int people = 0;
         for (int i = 0; i < 600 && icon.activeSelf; i++)
         {
