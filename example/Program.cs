@@ -38,10 +38,14 @@ static void Command(string[] words)
             Player.Frame();
             break;
         case "slide":
-            var slider = Find(words[1])?.GetComponent<Slider>();
+            var sliding = Find(words[1]);
+            var slider = sliding?.GetComponent<Slider>();
             if (slider == null)
             {
-                Console.WriteLine("? no slider " + words[1]);
+                if (sliding != null)
+                {
+                    Console.WriteLine("? no slider on " + words[1]);
+                }
                 return;
             }
             slider.value = Number(words[2]);
@@ -127,8 +131,8 @@ static void Look(Transform transform, int depth)
     var go = transform.gameObject;
     var shows = "";
     var text = go.GetComponent<TextMeshProUGUI>();
-    var sprite = go.GetComponent<SpriteRenderer>()?.sprite ?? go.GetComponent<Image>()?.sprite;
     var image = go.GetComponent<Image>();
+    var sprite = go.GetComponent<SpriteRenderer>()?.sprite ?? image?.sprite;
     var slider = go.GetComponent<Slider>();
     var button = go.GetComponent<Button>();
     shows += text != null ? " \"" + text.text + "\"" : "";

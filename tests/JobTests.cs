@@ -232,9 +232,7 @@ public class JobTests : Play
     [Fact]
     public void AThiefStealsTheMidPcOfAFreeTable()
     {
-        StartPlaying();
-        Buy(0, 0);
-        Buy(0, 1);
+        StartWithAMidPc();
         var thief = Next<Thief>();
         int people = Gm.curPeople;
         Drag(thief, Masa(0).transform.position);
@@ -252,9 +250,7 @@ public class JobTests : Play
     [Fact]
     public void TheGrandmotherIsPaidOff()
     {
-        StartPlaying();
-        Buy(0, 0);
-        Buy(0, 1);
+        StartWithAMidPc();
         var nine = Next<Nine>();
         Assert.True(Popup.gameObject.activeSelf && Popup.layouts[6].activeSelf);
         int cash = Gm.curCash, people = Gm.curPeople;

@@ -95,6 +95,17 @@ public abstract class Play : IDisposable
     }
 
     /// <summary>
+    /// A first launch up to a running game with Masa0 bought and upgraded to a mid PC: the state in
+    /// which thieves and the grandmother may come.
+    /// </summary>
+    protected static void StartWithAMidPc()
+    {
+        StartPlaying();
+        Buy(0, 0);
+        Buy(0, 1);
+    }
+
+    /// <summary>
     /// A first launch up to a running game, table Masa0 bought and the first guest seated there.
     /// </summary>
     protected static GameObject Seated()

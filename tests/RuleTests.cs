@@ -131,9 +131,7 @@ public class RuleTests : Play
     [Fact]
     public void ThievesAtTheDoorOrRefusedATable()
     {
-        StartPlaying();
-        Buy(0, 0);
-        Buy(0, 1);
+        StartWithAMidPc();
         var thief = Next<Thief>();
         int people = Gm.curPeople;
         Drag(thief, kapi);
@@ -156,9 +154,7 @@ public class RuleTests : Play
     [Fact]
     public void TheGrandmotherSentAwayOrIgnoredCosts20()
     {
-        StartPlaying();
-        Buy(0, 0);
-        Buy(0, 1);
+        StartWithAMidPc();
         Next<Nine>();
         int people = Gm.curPeople;
         Popup.NineKov();

@@ -32,18 +32,7 @@ namespace UnityEngine
         /// </summary>
         public static T[] FindObjectsOfType<T>() where T : Object
         {
-            var found = new List<T>();
-            foreach (var go in Player.Active())
-            {
-                foreach (var component in go.components)
-                {
-                    if (component is T match)
-                    {
-                        found.Add(match);
-                    }
-                }
-            }
-            return found.ToArray();
+            return Player.Active().SelectMany(go => go.components).OfType<T>().ToArray();
         }
 
         public static T FindObjectOfType<T>() where T : Object
