@@ -175,7 +175,7 @@ public class Customer : MonoBehaviour
     }
 
     /// <summary>
-    /// Resets the state for a reused, pooled object. stateTimes and balon are not cleared here.
+    /// Resets the state for a reused, pooled object, stateTimes included. balon is not cleared here.
     /// </summary>
     private void OnEnable()
     {
@@ -184,6 +184,7 @@ public class Customer : MonoBehaviour
         curMasa = null;
         oturdu = false;
         clickable = true;
+        stateTimes.Clear();
     }
 
     private void OnMouseDown()
