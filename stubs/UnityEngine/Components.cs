@@ -226,6 +226,7 @@ namespace UnityEngine
         public void Stop()
         {
             isPlaying = false;
+            Console.WriteLine("sound stopped: " + clip?.name);
         }
     }
 }
