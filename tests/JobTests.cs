@@ -188,14 +188,7 @@ public class JobTests : Play
     {
         var guest = Seated();
         var kovdur = Masa(0).transform.GetChild(5).gameObject;
-        for (int i = 0; i < 2000 && !kovdur.activeSelf; i++)
-        {
-            if (Masa(0).pcState > 1)
-            {
-                Tap(Masa(0).transform.GetChild(Masa(0).pcState + 1).position);
-            }
-            Player.Frame();
-        }
+        PlayOut();
         Assert.True(kovdur.activeSelf);
         Assert.False(Balon(0).gameObject.activeSelf);
         int cash = Gm.curCash, people = Gm.curPeople;

@@ -130,6 +130,24 @@ public abstract class Play : IDisposable
     }
 
     /// <summary>
+    /// Runs until Masa0's use time is up, tapping each trouble as it shows; gives how many showed.
+    /// </summary>
+    protected static int PlayOut()
+    {
+        int events = 0;
+        for (int i = 0; i < 2000 && !Masa(0).transform.GetChild(5).gameObject.activeSelf; i++)
+        {
+            if (Masa(0).pcState > 1)
+            {
+                events++;
+                Tap(Masa(0).transform.GetChild(Masa(0).pcState + 1).position);
+            }
+            Player.Frame();
+        }
+        return events;
+    }
+
+    /// <summary>
     /// The guest (or thief, or grandmother) waiting at the spawn point, once one comes.
     /// </summary>
     protected static GameObject Arrival()
@@ -152,10 +170,15 @@ public abstract class Play : IDisposable
     /// <summary>
     /// Sends each guest that comes out through the door until one with a T comes.
     /// </summary>
-    protected static GameObject Next<T>()
+    protected static GameObject Next<T>() => Next(guest => guest.GetComponent<T>() != null);
+
+    /// <summary>
+    /// Sends each guest that comes out through the door until a wanted one comes.
+    /// </summary>
+    protected static GameObject Next(Func<GameObject, bool> wanted)
     {
         var guest = Arrival();
-        for (int i = 0; i < 60 && guest.GetComponent<T>() == null; i++)
+        for (int i = 0; i < 60 && !wanted(guest); i++)
         {
             Drag(guest, kapi);
             Player.Run(1);

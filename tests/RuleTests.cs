@@ -116,26 +116,12 @@ public class RuleTests : Play
         StartPlaying();
         Buy(0, 0);
         var first = Arrival();
-        var guest = first;
-        for (int i = 0; i < 60 && (i == 0 || guest != first); i++)
-        {
-            Drag(guest, kapi);
-            Player.Run(1);
-            guest = Arrival();
-        }
+        Drag(first, kapi);
+        Player.Run(1);
+        var guest = Next(next => next == first);
         Drag(guest, Masa(0).transform.position);
-        int events = 0;
-        var kovdur = Masa(0).transform.GetChild(5).gameObject;
-        for (int i = 0; i < 3000 && !kovdur.activeSelf; i++)
-        {
-            if (Masa(0).pcState > 1)
-            {
-                events++;
-                Tap(Masa(0).transform.GetChild(Masa(0).pcState + 1).position);
-            }
-            Player.Frame();
-        }
-        Assert.True(kovdur.activeSelf);
+        int events = PlayOut();
+        Assert.True(Masa(0).transform.GetChild(5).gameObject.activeSelf);
         Assert.Equal(guest.GetComponent<Customer>().stateCount, events);
     }
 
