@@ -55,14 +55,10 @@ public static class Scene
         var acik = Art("doorOpen");
         var kapali = Art("doorClosed");
         var giris = Kapi("girisKapi", -9, -3, acik, kapali);
-        var cikis = Make("cikisKapi", null, 9, -4);
-        cikis.tag = "CikisKapi";
-        cikis.AddComponent<SpriteRenderer>().sprite = kapali;
-        Box(cikis, 1, 2);
-        var cikisKapi = cikis.AddComponent<Kapi>();
-        cikisKapi.acik = acik;
-        cikisKapi.kapali = kapali;
-        cikisKapi.cikis = true;
+        var cikis = Kapi("cikisKapi", 9, -4, acik, kapali);
+        cikis.gameObject.tag = "CikisKapi";
+        Box(cikis.gameObject, 1, 2);
+        cikis.cikis = true;
         Make("CikisPos", null, 11, -4);
 
         var gruplar = new GameObject[4];

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's built-in components and their services: Camera, 2D colliders and
 // raycast, sprites, Animator with state machine behaviours, Animation, AudioSource (the speaker:
-// Play writes the clip's name) and RectTransformUtility. Art and clips are named placeholders.
+// Play and Stop write the clip's name) and RectTransformUtility. Art and clips are named
+// placeholders.
 using System;
 using System.Collections.Generic;
 
@@ -209,7 +210,7 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// The speaker: Play writes "sound: clip" to the output.
+    /// The speaker: Play writes "sound: clip" and Stop "sound stopped: clip" to the output.
     /// </summary>
     public class AudioSource : Behaviour
     {
