@@ -64,9 +64,9 @@ public class Customer : MonoBehaviour
                 {
                     curUseTime -= Time.deltaTime;
 
-                    // Fires in the single frame when curUseTime crosses the next event time.
+                    // Fires once curUseTime has passed the next event time, whatever the frame time.
                     // stateTimes is kept in descending order, so [0] is always the next one due.
-                    if (stateTimes != null && stateTimes.Count > 0 && curUseTime - Time.deltaTime < stateTimes[0] && curUseTime >= stateTimes[0])
+                    if (stateTimes != null && stateTimes.Count > 0 && curUseTime < stateTimes[0])
                     {
                         // The upper bound is exclusive, so the result is only ever 2 or 3.
                         int ran = Random.Range(2, 4);
@@ -175,11 +175,13 @@ public class Customer : MonoBehaviour
     }
 
     /// <summary>
-    /// Resets the state for a reused, pooled object, stateTimes included. balon is not cleared here.
+    /// Resets the state for a reused, pooled object, stateTimes and mas included. balon is not
+    /// cleared here.
     /// </summary>
     private void OnEnable()
     {
         collisionCount = 0;
+        mas = false;
         GetComponent<Animator>().enabled = true;
         curMasa = null;
         oturdu = false;
@@ -315,6 +317,8 @@ public class Customer : MonoBehaviour
                                 collision.gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
                                 GetComponent<SpriteRenderer>().sprite = sprites[0];
                                 mas = false;
+                                // Not this guest's desk, so leaving it later must not free it.
+                                curMasa = null;
                             }
                         }
                     }
@@ -596,14 +600,15 @@ public class Customer : MonoBehaviour
     }
 
     /// <summary>
-    /// Restores a guest straight into a desk. With no bubble, balon is null, so balon calls and
-    /// drag handlers must not run for it.
+    /// Restores a guest straight into a desk. With no bubble, balon is null until the spawner hands
+    /// it one, and it is not clickable, so drag handlers do not run for it.
     /// </summary>
     public void SetSpawnOptionsLoad(float _useTime, int _stateCount, Masa _curMasa)
     {
         useTime = _useTime;
         stateCount = _stateCount;
         curMasa = _curMasa.gameObject;
+        wantedPcI = _curMasa.pcIndex;
 
         for(int i = 0; i < _stateCount; i++)
         {
@@ -616,9 +621,10 @@ public class Customer : MonoBehaviour
         balon = null;
         Masada();
         oturdu = true;
-        // With dragging true, the seating branch in OnTriggerStay2D is skipped, so the restored
-        // guest is not seated a second time.
-        dragging = true;
+        clickable = false;
+        // Left as a guest seated by hand: oturdu and wantedPcI keep OnTriggerStay2D from seating the
+        // restored guest a second time or sending it off for a wrong PC.
+        dragging = false;
     }
 
 }

@@ -36,6 +36,7 @@ public class DialogueManager : MonoBehaviour
     public void StartDialogue(Dialogue dialogue)
     {
         isTalking = true;
+        isTyping = false;
         sentences.Clear();
 
         GameManager.Instance.DisableTables();

@@ -23,12 +23,14 @@ public class TextFadeOut : MonoBehaviour
     {
        
         fadeText.text = "-" + _amount;
+        StopAllCoroutines();
         StartCoroutine(FadeOutRoutine());
    
     }
     public void IncreaseFadeOut(int _amount)
     {
         fadeText.text = "+" + _amount;
+        StopAllCoroutines();
         StartCoroutine(FadeOutRoutine());
     }
     IEnumerator FadeOutRoutine()

@@ -93,8 +93,11 @@ public class Thief : MonoBehaviour
 
     private void OnEnable()
     {
-        // Re-enabling clears the theft flag so the thief can steal again.
+        // Re-enabling clears the theft flag so the thief can steal again, and forgets the desk it
+        // stood at.
         caldi = false;
+        mas = false;
+        curMasa = null;
     }
 
     void OnTriggerStay2D(Collider2D collision)
@@ -144,11 +147,13 @@ public class Thief : MonoBehaviour
                         }
                         else
                         {
-                            // An occupied desk sends the thief back to spawn without stealing.
+                            // An occupied desk sends the thief back to spawn without stealing, and is
+                            // not remembered, so leaving it later does not free it.
                             transform.position = customerSpawnPos.position;
                             collision.gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
                             GetComponent<SpriteRenderer>().sprite = sprites[0];
                             mas = false;
+                            curMasa = null;
                         }
                     }
 

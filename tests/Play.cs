@@ -69,15 +69,18 @@ public abstract class Play : IDisposable
     }
 
     /// <summary>
-    /// Press, drag over two frames, release, and one frame for the drop to land.
+    /// Press, drag over two frames to each point in turn, release, and one frame for the drop to land.
     /// </summary>
-    protected static void Drag(GameObject what, Vector2 to)
+    protected static void Drag(GameObject what, params Vector2[] path)
     {
         Player.PointerDown(what.transform.position);
         Player.Frame();
-        Player.PointerMove(to);
-        Player.Frame();
-        Player.Frame();
+        foreach (var to in path)
+        {
+            Player.PointerMove(to);
+            Player.Frame();
+            Player.Frame();
+        }
         Player.PointerUp();
         Player.Frame();
         Player.Frame();

@@ -101,6 +101,8 @@ public class RuleTests : Play
         Drag(second, Masa(0).transform.position);
         Assert.Equal(spawn, second.transform.position);
         Assert.Equal(first.GetComponent<Customer>(), Masa(0).curCus);
+        Drag(second, Masa(0).transform.position, new Vector2(0, -2));
+        Assert.True(Masa(0).isTaken);
         Buy(1, 0);
         Buy(1, 1);
         int people = Gm.curPeople;
@@ -111,7 +113,7 @@ public class RuleTests : Play
     }
 
     [Fact]
-    public void AGuestTurnedAwayComesBackWithOnlyItsNewTrouble()
+    public void AGuestComesBackFromThePoolAsNew()
     {
         StartPlaying();
         Buy(0, 0);
@@ -123,6 +125,31 @@ public class RuleTests : Play
         int events = PlayOut();
         Assert.True(Masa(0).transform.GetChild(5).gameObject.activeSelf);
         Assert.Equal(guest.GetComponent<Customer>().stateCount, events);
+
+        Tap(Masa(0).transform.GetChild(5).position);
+        Player.Run(1);
+        Assert.Equal(guest, Next(next => next == guest));
+        var spawn = guest.transform.position;
+        Drag(guest, new Vector2(0, -2));
+        Assert.Equal(spawn, guest.transform.position);
+    }
+
+    [Fact]
+    public void AThiefThatStoleComesBackFromThePoolAsNew()
+    {
+        StartPlaying();
+        for (int i = 0; i < 4; i++)
+        {
+            Buy(i, 0);
+        }
+        var thief = Next<Thief>();
+        Drag(thief, Masa(0).transform.position);
+        Player.Run(1);
+        Buy(0, 0);
+        Assert.Equal(thief, Next(next => next == thief));
+        var spawn = thief.transform.position;
+        Drag(thief, new Vector2(0, -2));
+        Assert.Equal(spawn, thief.transform.position);
     }
 
     [Fact]
@@ -147,6 +174,8 @@ public class RuleTests : Play
     public void ThievesAtTheDoorOrRefusedATable()
     {
         StartWithAMidPc();
+        Drag(Next(guest => guest.GetComponent<Customer>()?.wantedPcI == 1), Masa(0).transform.position);
+        PlayOut();
         var thief = Next<Thief>();
         int people = Gm.curPeople;
         Drag(thief, kapi);
@@ -159,6 +188,10 @@ public class RuleTests : Play
         people = Gm.curPeople;
         Drag(thief, Masa(1).transform.position);
         Assert.Equal(spawn, thief.transform.position);
+        Drag(thief, Masa(0).transform.position);
+        Assert.Equal(spawn, thief.transform.position);
+        Drag(thief, Masa(0).transform.position, new Vector2(0, -2));
+        Assert.True(Masa(0).isTaken);
         Player.Run(11.2f);
         Assert.False(thief.activeSelf);
         Assert.Equal(people, Gm.curPeople);
@@ -211,6 +244,23 @@ public class RuleTests : Play
         Assert.Equal(new[] { 2, 1, 0, -1 }, Enumerable.Range(0, 4).Select(i => System.Array.FindIndex(Masa(i).pcs, pc => pc.activeSelf)));
         Assert.Equal(new[] { true, true, false }, SaveManager.Instance.masaGruplar.Select(grup => grup.activeSelf));
         Assert.Equal(new[] { false, false, true, false }, Popup.adamlar.Select(adam => adam.activeSelf));
+    }
+
+    [Fact]
+    public void ARestoredGuestStaysInItsSeat()
+    {
+        StartWithAMidPc();
+        Drag(Next(guest => guest.GetComponent<Customer>()?.wantedPcI == 1), Masa(0).transform.position);
+        Player.Quit();
+
+        Launch();
+        var restored = Masa(0).curCus.gameObject;
+        var seat = restored.transform.position;
+        int people = Gm.curPeople;
+        Drag(restored, new Vector2(0, -2));
+        Assert.Equal(seat, restored.transform.position);
+        Assert.Equal(people, Gm.curPeople);
+        Assert.True(Masa(0).isTaken);
     }
 
     [Fact]
