@@ -175,13 +175,14 @@ public class Customer : MonoBehaviour
     }
 
     /// <summary>
-    /// Resets the state for a reused, pooled object, stateTimes and mas included. balon is not
-    /// cleared here.
+    /// Resets the state for a reused, pooled object, stateTimes, mas and active included, so a guest
+    /// turned off at a desk does not count its old use time. balon is not cleared here.
     /// </summary>
     private void OnEnable()
     {
         collisionCount = 0;
         mas = false;
+        active = false;
         GetComponent<Animator>().enabled = true;
         curMasa = null;
         oturdu = false;

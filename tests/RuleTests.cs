@@ -132,6 +132,20 @@ public class RuleTests : Play
         var spawn = guest.transform.position;
         Drag(guest, new Vector2(0, -2));
         Assert.Equal(spawn, guest.transform.position);
+
+        Drag(guest, kapi);
+        Player.Run(1);
+        guest = Arrival();
+        Drag(guest, Masa(0).transform.position);
+        Trouble();
+        Player.Run(10.1f);
+        Assert.False(Masa(0).isTaken);
+        Assert.Equal(guest, Next(next => next == guest));
+        Player.Run(1);
+        Assert.Equal(spawn, guest.transform.position);
+        Assert.DoesNotContain("error:", log.ToString());
+        Drag(guest, Masa(0).transform.position);
+        Assert.True(Trouble().activeSelf);
     }
 
     [Fact]
