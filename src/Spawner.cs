@@ -132,115 +132,115 @@ public class Spawner : MonoBehaviour
     
 
     /// <summary>
-    /// Rolls the customer type, session length, cagir and event count for the café's current state.
+    /// Rolls the customer type, session length, wanted PC and event count for the café's current state.
     /// </summary>
     public CustSpawn SpawnOpt()
     {
         // The int overload excludes the upper bound, so the base id is 0–3.
         int id = Random.Range(0, 4);
         int randomForState = Random.Range(0, 100);
-        int cagir=1;
-        float timeToSpawn=10f;
-        int eventCount =0;
-        bool isBeggar =false;
-        bool isThief = false;
-        CustSpawn customer = new CustSpawn(id, Random.Range(minTime, maxTime), eventCount, cagir, isBeggar,isThief);
+        int eventCount=1;
+        float useTime=10f;
+        int wantedPc =0;
+        bool isThief =false;
+        bool isBeggar = false;
+        CustSpawn customer = new CustSpawn(id, Random.Range(minTime, maxTime), wantedPc, eventCount, isThief,isBeggar);
         // The state blocks are independent ifs, and a later match overwrites every value an
         // earlier one set. Their order is the priority. For example, ortaPcCount 10 with more than
         // 1500 cash passes state 3 and then state 4, and state 4's values win.
         if (Gm.masaCount < 4 && Gm.masaCount>0&& Gm.curPeople>49)
         {
             Debug.Log("State 0");
-            isBeggar = false;
             isThief = false;
+            isBeggar = false;
             minTime = 5;
             maxTime = 15;
-            timeToSpawn = Random.Range(minTime, maxTime);
-            // cagir is the session length divided by stateTimeRatio and then rounded. With a
-            // length of 12 and a ratio of 4, cagir is 3. Later states divide by ratio+1 or
-            // ratio+2, which gives fewer calls for the same length.
-            cagir = Mathf.RoundToInt(timeToSpawn/stateTimeRatio);
-            eventCount = 0;
+            useTime = Random.Range(minTime, maxTime);
+            // eventCount is the session length divided by stateTimeRatio and then rounded. With a
+            // length of 12 and a ratio of 4, eventCount is 3. Later states divide by ratio+1 or
+            // ratio+2, which gives fewer events for the same length.
+            eventCount = Mathf.RoundToInt(useTime/stateTimeRatio);
+            wantedPc = 0;
 
         }
         
         if (Gm.masaCount >  3 && Gm.masaCount<7  )
         {
             Debug.Log("State 1");
-            isBeggar = true;
-            isThief = false;
+            isThief = true;
+            isBeggar = false;
             minTime = 5;
             maxTime = 15;
-            timeToSpawn = Random.Range(minTime, maxTime);
-            cagir = Mathf.RoundToInt(timeToSpawn/stateTimeRatio);
-            int randomOlay =Random.Range(0, 100);
-          // Values 0–10 give one event, so about 11% of customers get one.
-          if (randomOlay>10)
+            useTime = Random.Range(minTime, maxTime);
+            eventCount = Mathf.RoundToInt(useTime/stateTimeRatio);
+            int randomPc =Random.Range(0, 100);
+          // Values 0–10 ask for a mid PC, so about 11% of customers do.
+          if (randomPc>10)
             {
-                eventCount = 0;
+                wantedPc = 0;
             }
-          else if (randomOlay <11)
+          else if (randomPc <11)
             {
-                eventCount = 1;
+                wantedPc = 1;
             }
         }
         if (Gm.ortaPcCount < 4 && Gm.ortaPcCount > 0)
         {
             Debug.Log("State 2");
-            isBeggar = true;
             isThief = true;
+            isBeggar = true;
             minTime = 8;
             maxTime = 20;
-            timeToSpawn = Random.Range(minTime, maxTime);
-            cagir = Mathf.RoundToInt(timeToSpawn/stateTimeRatio);
-            int randomOlay =Random.Range(0, 100);
-            // Values 61–99 give one event, about 39%.
-            if (randomOlay<61)
+            useTime = Random.Range(minTime, maxTime);
+            eventCount = Mathf.RoundToInt(useTime/stateTimeRatio);
+            int randomPc =Random.Range(0, 100);
+            // Values 61–99 ask for a mid PC, about 39%.
+            if (randomPc<61)
             {
-                eventCount = 0;
+                wantedPc = 0;
             }
-            else if (randomOlay > 60)
+            else if (randomPc > 60)
             {
-                eventCount = 1;
+                wantedPc = 1;
             }
         }
         if (Gm.ortaPcCount > 3)
         {
             Debug.Log("State 3");
-            isBeggar = true;
             isThief = true;
+            isBeggar = true;
             minTime = 10;
             maxTime = 25;
-            timeToSpawn = Random.Range(minTime, maxTime);
-            cagir = Mathf.RoundToInt(timeToSpawn/(stateTimeRatio+1));
-            int randomOlay =Random.Range(0, 100);
-            // Values 0–85 give one event, about 86%; the rest get none.
-            if (randomOlay<86)
+            useTime = Random.Range(minTime, maxTime);
+            eventCount = Mathf.RoundToInt(useTime/(stateTimeRatio+1));
+            int randomPc =Random.Range(0, 100);
+            // Values 0–85 ask for a mid PC, about 86%; the rest a basic one.
+            if (randomPc<86)
             {
-                eventCount = 1;
+                wantedPc = 1;
             }
-            else if (randomOlay >85)
+            else if (randomPc >85)
             {
-                eventCount = 0;
+                wantedPc = 0;
             }
         }
         if (Gm.ortaPcCount==10 && Gm.curCash>1500)
         {
             Debug.Log("State 4");
-            isBeggar = true;
-            isThief = false;
+            isThief = true;
+            isBeggar = false;
             minTime = 10;
             maxTime = 25;
-            timeToSpawn = Random.Range(minTime, maxTime);
-            cagir = Mathf.RoundToInt(timeToSpawn/(stateTimeRatio+1));
-            int randomOlay =Random.Range(0, 100);
-            if (randomOlay<91)
+            useTime = Random.Range(minTime, maxTime);
+            eventCount = Mathf.RoundToInt(useTime/(stateTimeRatio+1));
+            int randomPc =Random.Range(0, 100);
+            if (randomPc<91)
             {
-                eventCount = 1;
+                wantedPc = 1;
             }
-            else if (randomOlay >90)
+            else if (randomPc >90)
             {
-                eventCount = 2;
+                wantedPc = 2;
             }
         }
         // Good-PC states come after mid-PC states, so owning good PCs overrides the mid-PC
@@ -248,39 +248,39 @@ public class Spawner : MonoBehaviour
         if (Gm.iyiPcCount < 4 && Gm.iyiPcCount>0)
         {
             Debug.Log("State 5");
-            isBeggar = true;
             isThief = true;
+            isBeggar = true;
             minTime = 10;
             maxTime = 30;
-            timeToSpawn = Random.Range(minTime, maxTime);
-            cagir = Mathf.RoundToInt(timeToSpawn/(stateTimeRatio+1));
-            int randomOlay =Random.Range(0, 100);
-            if (randomOlay<61)
+            useTime = Random.Range(minTime, maxTime);
+            eventCount = Mathf.RoundToInt(useTime/(stateTimeRatio+1));
+            int randomPc =Random.Range(0, 100);
+            if (randomPc<61)
             {
-                eventCount = 1;
+                wantedPc = 1;
             }
-            else if (randomOlay >60)
+            else if (randomPc >60)
             {
-                eventCount = 2;
+                wantedPc = 2;
             }
         }
         if (Gm.iyiPcCount > 3)
         {
             Debug.Log("State 6");
-            isBeggar = true;
-            isThief = false;
+            isThief = true;
+            isBeggar = false;
             minTime = 10;
             maxTime = 35;
-            timeToSpawn = Random.Range(minTime, maxTime);
-            cagir = Mathf.RoundToInt(timeToSpawn/(stateTimeRatio+1));
-            int randomOlay =Random.Range(0, 100);
-            if (randomOlay<86)
+            useTime = Random.Range(minTime, maxTime);
+            eventCount = Mathf.RoundToInt(useTime/(stateTimeRatio+1));
+            int randomPc =Random.Range(0, 100);
+            if (randomPc<86)
             {
-                eventCount = 2;
+                wantedPc = 2;
             }
-            else if (randomOlay >85)
+            else if (randomPc >85)
             {
-                eventCount = 1;
+                wantedPc = 1;
             }
         }
 
@@ -289,29 +289,29 @@ public class Spawner : MonoBehaviour
         if (Gm.iyiPcCount >= 10  )
         {
             Debug.Log("State 7");
-            isBeggar = true;
             isThief = true;
+            isBeggar = true;
             minTime = 7;
             maxTime = 50;
-            timeToSpawn = Random.Range(minTime, maxTime);
-            cagir = Mathf.RoundToInt(timeToSpawn/(stateTimeRatio+2));
-            eventCount = 2;
+            useTime = Random.Range(minTime, maxTime);
+            eventCount = Mathf.RoundToInt(useTime/(stateTimeRatio+2));
+            wantedPc = 2;
         }
         
-        // If no state matched, the defaults stand: length 10, cagir 1, no events, and no special
+        // If no state matched, the defaults stand: length 10, one event, a basic PC, and no special
         // customers.
         int state = Random.Range(0, 100);
-        if (isBeggar && state < 15)
+        if (isThief && state < 15)
         {
             id = 4;
         }
         // This check runs after the id 4 check, and 0–7 also falls under 15. With both flags set,
         // id 5 takes rolls 0–7 (8%) and id 4 keeps only rolls 8–14 (7%).
-        if (isThief && state<8)
+        if (isBeggar && state<8)
         {
             id = 5;
         }
-        customer =  new CustSpawn(id, timeToSpawn, eventCount, cagir, isBeggar,isThief);
+        customer =  new CustSpawn(id, useTime, wantedPc, eventCount, isThief,isBeggar);
         Debug.LogWarning("ID "+ customer.customerID + " olay sayısı "+customer.eventCount+
                          " kullanım süresi "+customer.useTime+" istenen pc "+customer.wantedPc+" hırsız mı? "+customer.isThief+" dilenci mi? "+customer.isBeggar);
         return customer;
