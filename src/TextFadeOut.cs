@@ -36,14 +36,13 @@ public class TextFadeOut : MonoBehaviour
     IEnumerator FadeOutRoutine()
     {
         fadeText.gameObject.SetActive(true);
-        TextMeshProUGUI text = fadeText;
         Vector3 newPos = new Vector3(originalPos.x, originalPos.y - fadeOutDistance, originalPos.z);
         // The ratio t/fadeOutTime drives both colour and position: with fadeOutTime 2, t of 1
         // gives half alpha and half the drop. If fadeOutTime is at most 0.01, the text hides at
         // once.
         for(float t=0.01f; t < fadeOutTime; t += Time.deltaTime)
         {
-            text.color = Color.Lerp(originalColor, Color.clear, Mathf.Min(1, t / fadeOutTime));
+            fadeText.color = Color.Lerp(originalColor, Color.clear, Mathf.Min(1, t / fadeOutTime));
             GetComponent<RectTransform>().position = Vector3.Lerp(originalPos, newPos, Mathf.Min(1, t / fadeOutTime));
             yield return null;
 
