@@ -133,9 +133,7 @@ public class RuleTests : Play
         Drag(guest, new Vector2(0, -2));
         Assert.Equal(spawn, guest.transform.position);
 
-        Drag(guest, kapi);
-        Player.Run(1);
-        guest = Arrival();
+        guest = Next(next => next != guest);
         Drag(guest, Masa(0).transform.position);
         Trouble();
         Player.Run(10.1f);
